@@ -199,7 +199,7 @@ public class MultiPlayerControl : NetworkBehaviour {
 				// Power grows by 0.1 for every ball in range, even when no shot is sent.
 				strenghtMod += 0.1f;
 				updateStrenght ();
-				audSource.PlayOneShot (hit, 1f);
+				audSource.PlayOneShot (this.hit, 1f);
 			}
 		}
 	}
