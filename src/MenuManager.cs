@@ -2,17 +2,17 @@ using UnityEngine;
 
 public class MenuManager : MonoBehaviour {
 
-	public Menu CurrentMenu;
+	private Menu currentMenu;
 
 	/// <summary>
 	/// Closes the menu shown before and opens this one.
 	/// </summary>
 	public void ShowMenu(Menu menu)
 	{
-		if (CurrentMenu)
-			CurrentMenu.gameObject.SetActive(false);
-		CurrentMenu = menu;
-		CurrentMenu.gameObject.SetActive(true);
+		if (currentMenu)
+			currentMenu.gameObject.SetActive(false);
+		currentMenu = menu;
+		currentMenu.gameObject.SetActive(true);
 	}
 
 	public void ShowMask(Menu mask)

@@ -138,7 +138,8 @@ public class JobTests
 		Do("load match");
 		Run(1);
 		string opponent = staticGameSettings._this.cupTeamNames[staticGameSettings._this.cupOpponent()].ToLower();
-		Assert.Equal(opponent, changeTeam.teamNames[Find("blueTwo/body/Sprite").GetComponent<changeTeam>().loadedSkin]);
+		foreach (string blue in new[] { "blueOne", "blueTwo" })
+			Assert.Equal(opponent, changeTeam.teamNames[Find(blue + "/body/Sprite").GetComponent<changeTeam>().loadedSkin]);
 		for (int i = 0; i < 10; i++)
 			Point(true);
 		Do("load menu");
