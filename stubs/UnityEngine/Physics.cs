@@ -92,6 +92,7 @@ namespace UnityEngine
 		{
 			float dt = Time.fixedDeltaTime;
 			List<Collider2D> colliders = Engine.All<Collider2D>();
+			List<Collider2D> walls = colliders.Where(c => c.GetComponent<Rigidbody2D>() == null).ToList();
 			foreach (Rigidbody2D body in Engine.All<Rigidbody2D>())
 			{
 				body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
@@ -99,7 +100,7 @@ namespace UnityEngine
 				body.transform.position += (Vector3)(body.velocity * dt);
 				Collider2D own = body.GetComponent<Collider2D>();
 				if (own == null) continue;
-				foreach (Collider2D wall in colliders.Where(c => c.GetComponent<Rigidbody2D>() == null))
+				foreach (Collider2D wall in walls)
 				{
 					Vector2 depth = Depth(own, wall);
 					if (depth.x <= 0 || depth.y <= 0) continue;
