@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-	const string help = "load menu|match|multi, run N, send OBJECT METHOD [ARG], open PANEL, close PANEL, key NAME, join, state, quit";
+	const string help = "load menu|match|multi, run N, send OBJECT METHOD [ARG], open PANEL, close PANEL, key NAME, join, drive red|blue, state, quit";
 
 	public static void Main()
 	{
@@ -54,6 +54,18 @@ public static class Commands
 					return "join needs the multi scene";
 				NetworkServer.AddLocalPlayer((GameObject)UnityEngine.Object.Instantiate(Scenes.player));
 				return "a local player joined";
+			case "drive":
+				// Plays the other device: its buttons drive that team, bound as MultiSpawner binds them.
+				if (Scenes.player == null)
+					return "drive needs the multi scene";
+				if (w[1] != "red" && w[1] != "blue")
+					return "no team " + w[1] + " (red, blue)";
+				GameObject one = GameObject.Find(w[1] + "One"), two = GameObject.Find(w[1] + "Two");
+				if (!one || !two)
+					return w[1] + " has not joined yet";
+				MultiInput.current.playerOne = one.GetComponent<MultiPlayerControl>();
+				MultiInput.current.playerTwo = two.GetComponent<MultiPlayerControl>();
+				return "the buttons drive " + w[1];
 			case "state":
 				return State();
 			case "help":
