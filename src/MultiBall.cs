@@ -64,6 +64,7 @@ public class MultiBall : NetworkBehaviour {
 
 	void OnPlayerConnected(int playerCount)
 	{
+		playersConnected = playerCount;
 		Debug.Log ("Podłączony zawodnik, razem: " + playerCount);
 	}
 

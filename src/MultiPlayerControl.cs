@@ -256,7 +256,7 @@ public class MultiPlayerControl : NetworkBehaviour {
 				GameObject obj = trailPool.getObject ();
 				obj.transform.position = transform.position + (count > 1 ? (Vector3)ds * (1 / (count - 1) * i) : Vector3.zero);
 				obj.SetActive (true);
-				obj.GetComponent<trailFade> ().startFade (0.2f + 0.6f * (1 / (count - 1) * i), team == 2);
+				obj.GetComponent<trailFade> ().startFade (0.2f + 0.6f * (count > 1 ? 1 / (count - 1) * i : 0), team == 2);
 			}
 		}
 	}

@@ -46,7 +46,9 @@ public class MultiSpawner : NetworkBehaviour {
             }
         }
 
-        MultiBall.current.AddNewPlayer();
+        if (MultiBall.current) {
+            MultiBall.current.AddNewPlayer();
+        }
         staticGameSettings.isCup = false;
 
         // Index i in this array matches randomSkins[i] and the "CurrentPlayer" key i+1, so keep

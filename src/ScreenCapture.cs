@@ -24,8 +24,8 @@ public class ScreenCapture : MonoBehaviour {
 
     public static string ScreenShotName(int width, int height)
     {
-        // Writes under Application.dataPath/screenshots; that folder is not created here and has
-        // to exist already.
+        // Writes under Application.dataPath/screenshots; TakeScreenShot creates that folder when it
+        // is missing.
         return string.Format("{0}/screenshots/screen_{1}x{2}_{3}.png",
                              Application.dataPath,
                              width, height,
@@ -69,7 +69,9 @@ public class ScreenCapture : MonoBehaviour {
             RenderTexture.active = null;
             Destroy(rt);
             byte[] bytes = screenShot.EncodeToPNG();
+            Destroy(screenShot);
             string filename = ScreenShotName(resWidth[j], resHeight[j]);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(filename));
             System.IO.File.WriteAllBytes(filename, bytes);
             Debug.Log(string.Format("Took screenshot to: {0}", filename));
         }

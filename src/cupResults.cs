@@ -155,7 +155,9 @@ public class cupResults : MonoBehaviour {
 				game4Score[i].color = staticGameSettings._this.game4Result[i] == setTo ? colors[2] : colors[3];
 			}
 			// Slots 0–1 are the final and 2–3 the third-place match. A win pays 30 or 10, a loss
-			// 20 or 5.
+			// 20 or 5, on the first showing of this cup's results only.
+			bool pay = !staticGameSettings._this.cupPrizePaid;
+			staticGameSettings._this.cupPrizePaid = true;
 			int pos = System.Array.IndexOf(staticGameSettings._this.cup4Teams, 0);
 			if(pos >= 0 && pos < 2){
 				if(staticGameSettings._this.game4Result[pos] == setTo){
@@ -163,13 +165,13 @@ public class cupResults : MonoBehaviour {
 					header.gameObject.SetActive(true);
 					coins.text = "30!";
 					coins.transform.parent.gameObject.SetActive(true);
-					staticGameSettings._this.changeMoney(30);
+					staticGameSettings._this.changeMoney(pay ? 30 : 0);
 				}else{
 					header.text = "You finished 2nd!";
 					header.gameObject.SetActive(true);
 					coins.text = "20!";
 					coins.transform.parent.gameObject.SetActive(true);
-					staticGameSettings._this.changeMoney(20);
+					staticGameSettings._this.changeMoney(pay ? 20 : 0);
 				}
 			}else if(pos > 1){
 				if(staticGameSettings._this.game4Result[pos] == setTo){
@@ -177,13 +179,13 @@ public class cupResults : MonoBehaviour {
 					header.gameObject.SetActive(true);
 					coins.text = "10!";
 					coins.transform.parent.gameObject.SetActive(true);
-					staticGameSettings._this.changeMoney(10);
+					staticGameSettings._this.changeMoney(pay ? 10 : 0);
 				}else{
 					header.text = "You finished 4th!";
 					header.gameObject.SetActive(true);
 					coins.text = "5!";
 					coins.transform.parent.gameObject.SetActive(true);
-					staticGameSettings._this.changeMoney(5);
+					staticGameSettings._this.changeMoney(pay ? 5 : 0);
 				}
 			}else{
 				header.text = "Better luck next time!";

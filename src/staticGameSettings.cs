@@ -34,6 +34,7 @@ public class staticGameSettings : MonoBehaviour {
 	public int[] game2Result = new int[8];
 	public int[] game3Result = new int[4];
 	public int[] game4Result = new int[4];
+	public bool cupPrizePaid;
 
 	void Awake () {
 		if (_this) {
@@ -75,6 +76,7 @@ public class staticGameSettings : MonoBehaviour {
 		}
 		foreach (int[] a in new int[][] {cup2Teams, cup3Teams, cup4Teams, game1Result, game2Result, game3Result, game4Result})
 			System.Array.Clear(a, 0, a.Length);
+		cupPrizePaid = false;
 	}
 
 	int currentRound(int[][] results)

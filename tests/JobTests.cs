@@ -155,6 +155,9 @@ public class JobTests
 		Do("open CupPanel");
 		Assert.Equal("You won the CUP!", cup.header.text);
 		Assert.Equal(money + 30, staticGameSettings._this.money);
+		Do("close CupPanel");
+		Do("open CupPanel");
+		Assert.Equal(money + 30, staticGameSettings._this.money);
 
 		Do("send GameSettings startCup");
 		staticGameSettings._this.cupResult(0, 2);
@@ -188,7 +191,6 @@ public class JobTests
 	{
 		Load("menu");
 		string folder = Path.Combine(Application.dataPath, "screenshots");
-		Directory.CreateDirectory(folder);
 		Camera camera = Camera.main;
 		float size = camera.orthographicSize;
 		try
