@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>The rules the jobs rest on: the referee's, finish's coins and the cup's progression.</summary>
+/// <summary>The rules the game rests on: the referee's, finish's coins and the cup's progression.</summary>
 public class RuleTests
 {
 	static string Score()

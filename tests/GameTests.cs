@@ -8,11 +8,11 @@ using UnityEngine.UI;
 using Xunit;
 using static Play;
 
-/// <summary>One test a job, each through the scenes the example builds.</summary>
-public class JobTests
+/// <summary>One test for each thing the game does, each through the scenes the example builds.</summary>
+public class GameTests
 {
 	[Fact]
-	public void J1_buttons_move_jump_and_strike_and_the_match_ends_with_coins()
+	public void buttons_move_jump_and_strike_and_the_match_ends_with_coins()
 	{
 		Load("match");
 		Run(1);
@@ -40,7 +40,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_the_computer_serves_across_the_net()
+	public void the_computer_serves_across_the_net()
 	{
 		Load("match");
 		Assert.True(RunUntil(() => ball.current.transform.position.x < 0, 300));
@@ -48,7 +48,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J3_difficulty_changes_where_the_computer_attacks()
+	public void difficulty_changes_where_the_computer_attacks()
 	{
 		float attackerSpeed(int dif)
 		{
@@ -72,7 +72,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J4_the_ball_picker_keeps_its_choice()
+	public void the_ball_picker_keeps_its_choice()
 	{
 		Load("menu");
 		Run(1);
@@ -86,7 +86,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J5_the_venue_picker_sets_the_score_colours()
+	public void the_venue_picker_sets_the_score_colours()
 	{
 		Load("menu");
 		Run(1);
@@ -104,7 +104,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J6_the_player_picker_keeps_skins_and_random_slots()
+	public void the_player_picker_keeps_skins_and_random_slots()
 	{
 		Load("menu");
 		Run(1);
@@ -125,7 +125,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J7_the_cup_draws_dresses_the_opponent_and_moves_the_player_on()
+	public void the_cup_draws_dresses_the_opponent_and_moves_the_player_on()
 	{
 		Load("menu");
 		Run(1);
@@ -167,7 +167,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J8_a_finished_ad_pays_after_the_cool_down()
+	public void a_finished_ad_pays_after_the_cool_down()
 	{
 		Load("menu");
 		Run(1);
@@ -187,7 +187,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J9_f9_takes_five_screenshots()
+	public void f9_takes_five_screenshots()
 	{
 		Load("menu");
 		string folder = Path.Combine(Application.dataPath, "screenshots");
@@ -209,7 +209,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_joins_spawn_teams_and_the_network_ball_is_played()
+	public void joins_spawn_teams_and_the_network_ball_is_played()
 	{
 		Load("multi");
 		Run(1);
@@ -233,7 +233,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_music_follows_the_fade_and_walking_is_heard()
+	public void music_follows_the_fade_and_walking_is_heard()
 	{
 		Load("menu");
 		Run(100);
