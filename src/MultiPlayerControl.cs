@@ -122,7 +122,7 @@ public class MultiPlayerControl : NetworkBehaviour {
 		if (!groundCheck) {
 			return;
 		}
-		grounded = (bool) Physics2D.Linecast (transform.position, groundCheck.position, 1<<LayerMask.NameToLayer ("Ground"));
+		grounded = Physics2D.Linecast (transform.position, groundCheck.position, 1<<LayerMask.NameToLayer ("Ground"));
 		if (h == 0) {
 			// With no input, braking is proportional to speed: vx=4, xDrag 100 and a 0.02 step
 			// give a force of -8.
@@ -159,47 +159,47 @@ public class MultiPlayerControl : NetworkBehaviour {
 	public void execStrike() {
 		anim.SetTrigger ("strike");
 		audSource.PlayOneShot (swoosh, 1f);
-		Collider2D[] hit = Physics2D.OverlapCircleAll ((Vector2)transform.position + upOne, 1.5f);
-		foreach (Collider2D hits in hit) {
-			if (hits.gameObject.tag == "Ball") {
-				Vector2 vek = hits.transform.position - (transform.position + Vector3.up);
-				Vector2 ugl = vek.normalized;
+		Collider2D[] allCol = Physics2D.OverlapCircleAll ((Vector2)transform.position + upOne, 1.5f);
+		foreach (Collider2D col in allCol) {
+			if (col.gameObject.tag == "Ball") {
+				Vector2 dir = col.transform.position - (transform.position + Vector3.up);
+				Vector2 dirNorm = dir.normalized;
 
-				Vector2 dch = hits.transform.position - (transform.position + Vector3.up*0.5f);
-				if (vek.magnitude > 1) {
-					dch -= dch.normalized;
+				Vector2 ds = col.transform.position - (transform.position + Vector3.up*0.5f);
+				if (dir.magnitude > 1) {
+					ds -= ds.normalized;
 					// The player is pulled toward the ball, stopping one unit short. Near the net
 					// the horizontal part is dropped.
-					if (team == 1 && hits.transform.position.x > -1 || team == 2 && hits.transform.position.x < 1) {
-						dch.x = 0;
+					if (team == 1 && col.transform.position.x > -1 || team == 2 && col.transform.position.x < 1) {
+						ds.x = 0;
 					}
 				} else {
-					dch = Vector2.zero;
+					ds = Vector2.zero;
 				}
 				// A ball ahead in the team's direction is spiked downward at angle/(2+angle/180),
 				// so 90 becomes 36. A ball mostly overhead is sent upward at half the angle.
-				if (teamDirMod * ugl.x >= 0) {
-					makeTrail (dch);
-					float angle = Vector2.Angle (upOne, ugl);
+				if (teamDirMod * dirNorm.x >= 0) {
+					makeTrail (ds);
+					float angle = Vector2.Angle (upOne, dirNorm);
 					angle = angle / (2 + angle/180);
-					CmdStrikeThat (hits.gameObject, new Vector2 (teamDirMod* Mathf.Cos (angle*Mathf.Deg2Rad), -Mathf.Sin (angle*Mathf.Deg2Rad)), strenghtMod, team);
+					CmdStrikeThat (col.gameObject, new Vector2 (teamDirMod* Mathf.Cos (angle*Mathf.Deg2Rad), -Mathf.Sin (angle*Mathf.Deg2Rad)), strenghtMod, team);
 					MultiReferee.current.MultiBallTouch (team, this);
 
-					transform.Translate (dch);
+					transform.Translate (ds);
 				}
-				else if (ugl.y > 0.5f) {
-					makeTrail (dch);
-					float angle = Vector2.Angle (upOne, ugl);
+				else if (dirNorm.y > 0.5f) {
+					makeTrail (ds);
+					float angle = Vector2.Angle (upOne, dirNorm);
 					angle = angle / 2;
-					CmdStrikeThat (hits.gameObject, new Vector2 (teamDirMod* Mathf.Cos (angle*Mathf.Deg2Rad), Mathf.Sin (angle*Mathf.Deg2Rad)), strenghtMod, team);
+					CmdStrikeThat (col.gameObject, new Vector2 (teamDirMod* Mathf.Cos (angle*Mathf.Deg2Rad), Mathf.Sin (angle*Mathf.Deg2Rad)), strenghtMod, team);
 					MultiReferee.current.MultiBallTouch (team, this);
 
-					transform.Translate (dch);
+					transform.Translate (ds);
 				}
 				// Power grows by 0.1 for every ball in range, even when no shot is sent.
 				strenghtMod += 0.1f;
 				updateStrenght ();
-				audSource.PlayOneShot (this.hit, 1f);
+				audSource.PlayOneShot (hit, 1f);
 			}
 		}
 	}
