@@ -86,10 +86,10 @@ public class MultiBall : NetworkBehaviour {
 	}
 
 	private void checkPitchSide() {
-		bool nsd = transform.position.x < middle.position.x;
+		bool nPitchSide = transform.position.x < middle.position.x;
 		// A side change after a player bounce resets that team's multiplier and power bars. A side
 		// change after a strike keeps them.
-		if (nsd != leftPitchSide && lastTouchIsBounce) {
+		if (nPitchSide != leftPitchSide && lastTouchIsBounce) {
 			if (lastTeamTouch == 1) {
 				redMod = 0;
 				MultiInput.current.resetStrenght ();
@@ -98,7 +98,7 @@ public class MultiBall : NetworkBehaviour {
 				enemy.current.resetStrenght ();
 			}
 		}
-		leftPitchSide = nsd;
+		leftPitchSide = nPitchSide;
 	}
 
 	public float veloY() { return rgbd.velocity.y; }
@@ -116,9 +116,9 @@ public class MultiBall : NetworkBehaviour {
 				bouceFlag = true;
 				if (goingDown) {
 					if (rgbd.velocity.y > 0) {
-						Collider2D[] hit = Physics2D.OverlapCircleAll (transform.position, 0.5f);
-						foreach (Collider2D hits in hit) {
-							if (hits.gameObject.tag == "Ground") {
+						Collider2D[] cols = Physics2D.OverlapCircleAll (transform.position, 0.5f);
+						foreach (Collider2D item in cols) {
+							if (item.gameObject.tag == "Ground") {
 								MultiReferee.current.scoreTeam (!leftPitchSide);
 								audSource.PlayOneShot (hitSound, 1f);
 								Debug.Log ("player ground hit");
@@ -133,14 +133,14 @@ public class MultiBall : NetworkBehaviour {
 			}
 			else if (col.gameObject.tag == "Edge") {
 				if (goingDown && rgbd.velocity.y > 0) {
-					Collider2D[] hit = Physics2D.OverlapCircleAll (transform.position, 0.52f);
-					foreach (Collider2D hits in hit) {
-						if (hits.gameObject.tag == "Player") {
-							bounceObj = hits.transform.root.gameObject;
+					Collider2D[] cols = Physics2D.OverlapCircleAll (transform.position, 0.52f);
+					foreach (Collider2D item in cols) {
+						if (item.gameObject.tag == "Player") {
+							bounceObj = item.transform.root.gameObject;
 							bouceFlag = true;
 							audSource.PlayOneShot (hitSound, 0.5f);
 							Debug.Log ("edge and player hit " + bounceObj.name);
-						} else if (hits.gameObject.tag == "Ground") {
+						} else if (item.gameObject.tag == "Ground") {
 							MultiReferee.current.scoreTeam (!leftPitchSide);
 							audSource.PlayOneShot (hitSound, 1f);
 							Debug.Log ("edge ground hit");
@@ -153,11 +153,11 @@ public class MultiBall : NetworkBehaviour {
 		}
 		if (col.gameObject.tag == "Net") {
 			if (rgbd.velocity.magnitude > 1) {
-				bool cond = leftPitchSide && rgbd.velocity.x < 0 || !leftPitchSide && rgbd.velocity.x > 0;
+				bool awayFromNet = leftPitchSide && rgbd.velocity.x < 0 || !leftPitchSide && rgbd.velocity.x > 0;
 				// Moving back toward its own side, the ball keeps its x speed; moving the other
 				// way, it keeps 20%. The y speed becomes min(vy, |vy|*0.1), so 5 becomes 0.5 but
 				// -5 stays -5.
-				rgbd.velocity = new Vector2 (rgbd.velocity.x * (cond ? 1 : 0.2f), Mathf.Min(rgbd.velocity.y, Mathf.Abs(rgbd.velocity.y * 0.1f)));
+				rgbd.velocity = new Vector2 (rgbd.velocity.x * (awayFromNet ? 1 : 0.2f), Mathf.Min(rgbd.velocity.y, Mathf.Abs(rgbd.velocity.y * 0.1f)));
 				audSource.PlayOneShot (hitSound, 0.2f);
 			}
 		}

@@ -156,12 +156,12 @@ public class ball : MonoBehaviour {
             if(rgbd.velocity.magnitude > 1){
 
                 // True when the ball is moving back into its own half, away from the net.
-                bool cg = (leftPitchSide && rgbd.velocity.x < 0) ||
+                bool awayFromNet = (leftPitchSide && rgbd.velocity.x < 0) ||
                             (!leftPitchSide && rgbd.velocity.x > 0);
 
                 // Horizontal speed is kept when leaving the net and otherwise cut to 20%. Upward
                 // speed is capped at 10%, so vy 5 becomes 0.5 while vy -5 stays.
-                rgbd.velocity = new Vector2(rgbd.velocity.x * (cg ? 1 : 0.2f), Mathf.Min(rgbd.velocity.y, Mathf.Abs(rgbd.velocity.y*0.1f)));
+                rgbd.velocity = new Vector2(rgbd.velocity.x * (awayFromNet ? 1 : 0.2f), Mathf.Min(rgbd.velocity.y, Mathf.Abs(rgbd.velocity.y*0.1f)));
                 audSource.PlayOneShot(hitSound, 0.2f);
             }
         }
