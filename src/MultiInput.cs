@@ -74,19 +74,19 @@ public class MultiInput : MonoBehaviour {
 
 
 		// The home spots are mirrored by playerOne's team, so the same markers serve either side.
-		float PosOne =  (playerOne.team == 1 ? 1 : -1) * posOne;
-		float PosTwo =  (playerOne.team == 1 ? 1 : -1) * posTwo;
+		float posOneReal =  (playerOne.team == 1 ? 1 : -1) * posOne;
+		float posTwoReal =  (playerOne.team == 1 ? 1 : -1) * posTwo;
 
 		if (oneIsActive) {
 			playerOne.Move (move, bJump);
 			float dir = 0;
-			// During a serve the idle player returns to PosTwo. While the ball is on the right
+			// During a serve the idle player returns to posTwoReal. While the ball is on the right
 			// side, the idle player picks a home spot by which side of their midpoint the active
 			// player stands.
 			if (MultiBall.current.serveReady) {
-				dir = newSign(PosTwo - playerTwo.transform.position.x);
+				dir = newSign(posTwoReal - playerTwo.transform.position.x);
 			} else if (!MultiBall.current.leftPitchSide) {
-				dir = newSign ((((PosOne + PosTwo) / 2 > playerOne.transform.position.x) ? PosTwo : PosOne) - playerTwo.transform.position.x);
+				dir = newSign ((((posOneReal + posTwoReal) / 2 > playerOne.transform.position.x) ? posTwoReal : posOneReal) - playerTwo.transform.position.x);
 			} else if (Mathf.Abs (playerTwo.transform.position.x - ballTransform.position.x) < 5
 				&& ballTransform.position.y < 4 && MultiReferee.current.forceAttact() == 0) {
 				// Steps away from a low ball within 5 units while forceAttact is 0.
@@ -101,15 +101,15 @@ public class MultiInput : MonoBehaviour {
 				&& Mathf.Abs(playerOne.transform.position.x - ballTransform.position.x) > Mathf.Abs(playerTwo.transform.position.x - ballTransform.position.x)) {
 				dir = newSign (ballTransform.position.x - playerTwo.transform.position.x - 0.2f);
 			} else if (Mathf.Abs (playerOne.transform.position.x - playerTwo.transform.position.x) < 3) {
-				dir = newSign ((((PosOne + PosTwo) / 2 > playerOne.transform.position.x) ? PosTwo : PosOne) - playerTwo.transform.position.x);
+				dir = newSign ((((posOneReal + posTwoReal) / 2 > playerOne.transform.position.x) ? posTwoReal : posOneReal) - playerTwo.transform.position.x);
 			}
 			playerTwo.Move (dir, false);
 		} else {
 			float dir = 0;
 			if (MultiBall.current.serveReady) {
-				dir = newSign(PosTwo - playerOne.transform.position.x);
+				dir = newSign(posTwoReal - playerOne.transform.position.x);
 			} else if (!MultiBall.current.leftPitchSide) {
-				dir = newSign ((((PosOne + PosTwo) / 2 > playerTwo.transform.position.x) ? PosTwo : PosOne) - playerOne.transform.position.x);
+				dir = newSign ((((posOneReal + posTwoReal) / 2 > playerTwo.transform.position.x) ? posTwoReal : posOneReal) - playerOne.transform.position.x);
 			} else if (Mathf.Abs (playerOne.transform.position.x - ballTransform.position.x) < 5
 				&& ballTransform.position.y < 4 && MultiReferee.current.forceAttact() == 0) {
 				dir = newSign (playerOne.transform.position.x - ballTransform.position.x);
@@ -123,7 +123,7 @@ public class MultiInput : MonoBehaviour {
 				&& Mathf.Abs (playerOne.transform.position.x - ballTransform.position.x) < Mathf.Abs (playerTwo.transform.position.x - ballTransform.position.x)) {
 				dir = newSign (ballTransform.position.x - playerOne.transform.position.x - 0.2f);
 			} else if (Mathf.Abs (playerOne.transform.position.x - playerTwo.transform.position.x) < 3) {
-				dir = newSign ((((PosOne + PosTwo) / 2 > playerTwo.transform.position.x) ? PosTwo : PosOne) - playerOne.transform.position.x);
+				dir = newSign ((((posOneReal + posTwoReal) / 2 > playerTwo.transform.position.x) ? posTwoReal : posOneReal) - playerOne.transform.position.x);
 			}
 			playerOne.Move (dir, false);
 			playerTwo.Move (move, bJump);
