@@ -12,16 +12,16 @@ public class enemyAI : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// third is the referee's forced-attack value: 2 adds the extra jump logic below, and 3 or more
+	/// forced is the referee's forced-attack value: 2 adds the extra jump logic below, and 3 or more
 	/// blocks every jump.
 	/// </summary>
-	public void think (Vector2 vec, bool bJump, int third) {
+	public void think (Vector2 vec, bool bJump, int forced) {
 		float mov = 0;
 		float velY = ball.current.veloY(); 
 		float dist = vec.x - transform.position.x;
 		
 		bool maintainJump = false;
-		if (third == 2)
+		if (forced == 2)
 		{
 		if (transform.position.y < 6) {
 			if (rgbd.velocity.y < 2 && !ball.current.serveReady) {
@@ -44,7 +44,7 @@ public class enemyAI : MonoBehaviour {
 				
 		bool jump = false;
 		float disY = vec.y - transform.position.y;
-		if ((bJump) && Mathf.Abs(dist) < 1.5 && disY > 3.5f && pc.grounded && third < 3) {
+		if ((bJump) && Mathf.Abs(dist) < 1.5 && disY > 3.5f && pc.grounded && forced < 3) {
 			if (rgbd.velocity.y < 1) {
 				float currJumpY = ball.current.transform.position.y;
 				// Jump when either projected ball height falls inside 6..9.7. At serve, jump
@@ -58,7 +58,7 @@ public class enemyAI : MonoBehaviour {
 		if (!pc.grounded)
 		{
 			if (Mathf.Abs (dist) < 1 && Mathf.Abs (disY) < 2.5f)
-				if (transform.position.y > 6 && third < 3) jump = true;
+				if (transform.position.y > 6 && forced < 3) jump = true;
 		}
 		
 		if (maintainJump && pc.grounded) { 
@@ -73,10 +73,10 @@ public class enemyAI : MonoBehaviour {
 	/// <summary>
 	/// Walks toward x with a 0.5 dead band. x of 0 never moves.
 	/// </summary>
-	public void think (float vec) {
+	public void think (float x) {
 		float mov = 0;
-		float dist = vec - transform.position.x;
-		if (Mathf.Abs(dist) > .5f && vec != 0) {
+		float dist = x - transform.position.x;
+		if (Mathf.Abs(dist) > .5f && x != 0) {
 			mov = Mathf.Sign(dist);	
 				
 		}
