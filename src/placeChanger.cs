@@ -24,8 +24,8 @@ public class placeChanger : MonoBehaviour {
 		setSkin(loadedSkin);
 	}
 	
-	public void setSkin (string ind) {
-		loadedSkin = ind;
+	public void setSkin (string skin) {
+		loadedSkin = skin;
 		atlas = Resources.Load<Sprite>("places/" + loadedSkin);
 		// The choice is saved only when the picker exists in the scene.
 		if (GameObject.Find("CurrentPlacePicker")) 
@@ -38,7 +38,7 @@ public class placeChanger : MonoBehaviour {
 		int id = 0;
 		// Only "hala1" uses colors[0] with no shadow. Every other venue uses colors[1] with a
 		// shadow, so colors needs two entries.
-		if (ind != "hala1")
+		if (skin != "hala1")
 			id = 1;
 		for (int i = 0; i < scores.Length; i++)
 			{
